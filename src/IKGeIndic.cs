@@ -6,7 +6,7 @@ namespace KGeIndicBD
     [GuidAttribute("E638AE96-861E-489C-AA8A-03584F8F1ADC")]
     public interface IKGeIndic
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in,out object p_data_out,out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();

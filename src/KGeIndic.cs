@@ -14,8 +14,8 @@ namespace KGeIndicBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_Servidor;
+        string g_Puerto;
         /// <summary>
         /// /Mensaje del error en caso de protocolo vencido 
         /// </summary>
@@ -33,7 +33,7 @@ namespace KGeIndicBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Servidor, g_Puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
@@ -282,13 +282,13 @@ namespace KGeIndicBD
         /// <summary>
         /// -Ajuste para asignar variables 
         /// </summary>
-        /// <param name="valueA"></param>
-        /// <param name="valueB"></param>
-        public void Set_Appserver(string valueA, string valueB)
+        /// <param name="pStServidor"></param>
+        /// <param name="pStPuerto"></param>
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new KactusDiscovery.ServiceWrapper<KGeIndicBD.ServiceReference.IKGeIndicWCF>(valueA, valueB).Channel;
+            g_Servidor = pStServidor;
+            g_Puerto = pStPuerto;
+            com = new KactusDiscovery.ServiceWrapper<KGeIndicBD.ServiceReference.IKGeIndicWCF>(pStServidor, pStPuerto).Channel;
             
         }//Metodo.2
 

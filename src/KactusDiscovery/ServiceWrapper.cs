@@ -2,15 +2,15 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Abre el canal WCF del contrato T en net.tcp://valueA:valueB/ y el nombre del contrato sin su "I" inicial
+    /// Abre el canal WCF del contrato T en net.tcp://pStServidor:pStPuerto/ y el nombre del contrato sin su "I" inicial
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
-            string vDireccion = "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name.Substring(1);
+            string vDireccion = "net.tcp://" + pStServidor + ":" + pStPuerto + "/" + typeof(T).Name.Substring(1);
             Channel = new ChannelFactory<T>(new NetTcpBinding(), new EndpointAddress(vDireccion)).CreateChannel();
         }
     }
