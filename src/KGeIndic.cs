@@ -17,19 +17,19 @@ namespace KGeIndicBD
         string g_Servidor;
         string g_Puerto;
         /// <summary>
-        /// /Mensaje del error en caso de protocolo vencido 
+        /// Mensaje del error en caso de protocolo vencido 
         /// </summary>
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         /// <summary>
-        /// / Constructor de la clase 
+        /// Constructor de la clase 
         /// </summary>
         public KGeIndic()
         {
 
-        }//Constructor .1
+        }
 
         /// <summary>
-        /// / Función para  inicializar el servicio 
+        /// Función para inicializar el servicio 
         /// </summary>
         private void InicializaServer()
         {
@@ -38,11 +38,11 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
             }
-        }//Metodo .1 
+        }
 
         #region "Implementacion de metodos de la clase KGeIndic.cs"
 
-        #region "Mehtodos Automaticos"
+        #region "Metodos Automaticos"
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -94,7 +94,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .1
+        }
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
         {
@@ -145,7 +145,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .2
+        }
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
@@ -178,7 +178,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .3
+        }
 
         public object AS_GetProviderNames()
         {
@@ -203,7 +203,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .4
+        }
 
         public object AS_GetParams(string ProviderName, ref object OwnerData)
         {
@@ -228,7 +228,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .5
+        }
 
         public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
         {
@@ -253,7 +253,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .6
+        }
 
         public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
         {
@@ -277,10 +277,10 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Mehtodo .7
+        }
         #endregion
         /// <summary>
-        /// -Ajuste para asignar variables 
+        /// Ajuste para asignar variables 
         /// </summary>
         /// <param name="pStServidor"></param>
         /// <param name="pStPuerto"></param>
@@ -290,7 +290,7 @@ namespace KGeIndicBD
             g_Puerto = pStPuerto;
             com = new KactusDiscovery.ServiceWrapper<KGeIndicBD.ServiceReference.IKGeIndicWCF>(pStServidor, pStPuerto).Channel;
             
-        }//Metodo.2
+        }
 
         #region "Metodos Generados"
         public int ProgramLogin(object p_data_in,out object p_data_out,out string p_txtError)
@@ -324,7 +324,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.Message);
             }
-        }//Metodo.3
+        }
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
@@ -361,7 +361,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + err.Message);
             }
-        }//Metodo.4
+        }
 
         public DateTime BuscarFechaServidor()
         {
@@ -385,7 +385,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.5
+        }
 
         public void ActualizarSalidas(string pStCodProg)
         {
@@ -409,7 +409,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.6
+        }
 
         public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
         {
@@ -436,7 +436,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.7
+        }
 
         public int GenerarRMT(object pDataIN)
         {
@@ -462,7 +462,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.8
+        }
 
         public void AsignaEmpresa(object pDataIN)
         {
@@ -487,7 +487,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.9
+        }
 
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -525,7 +525,7 @@ namespace KGeIndicBD
             {
                 throw new System.Runtime.InteropServices.COMException(err.GetType().FullName + "  " + err.Message);
             }
-        }//Metodo.10
+        }
         #endregion
 
         #endregion
