@@ -47,7 +47,6 @@ namespace KGeIndicBD
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             object vRetorno;
-            object vRetorno1;
             try
             {
                 vRetorno = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -67,27 +66,27 @@ namespace KGeIndicBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                vRetorno1 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (vRetorno1 == null)
+                vRetorno = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (vRetorno == null)
                 {
                     return System.DBNull.Value;
                 }
                 else
                 {
-                    return vRetorno1;
+                    return vRetorno;
                 }
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                vRetorno1 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (vRetorno1 == null)
+                vRetorno = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (vRetorno == null)
                 {
                     return System.DBNull.Value;
                 }
                 else
                 {
-                    return vRetorno1;
+                    return vRetorno;
                 }
             }
             catch (System.Exception err)
@@ -116,7 +115,6 @@ namespace KGeIndicBD
             }
 
             object vRetorno;
-            object vRetorno1;
             try
             {
                 vRetorno = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParametros, ref OwnerData);
@@ -130,16 +128,16 @@ namespace KGeIndicBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                vRetorno1 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParametros, ref OwnerData);
+                vRetorno = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParametros, ref OwnerData);
                 Params = "";
-                return vRetorno1;
+                return vRetorno;
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                vRetorno1 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParametros, ref OwnerData);
+                vRetorno = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParametros, ref OwnerData);
                 Params = "";
-                return vRetorno1;
+                return vRetorno;
             }
             catch (System.Exception err)
             {
@@ -443,8 +441,7 @@ namespace KGeIndicBD
             try
             {
                 object[] vParametros = (object[])pDataIN;
-                int vRetorno = this.com.GenerarRMT(vParametros);
-                return vRetorno;
+                return this.com.GenerarRMT(vParametros);
             }
             catch (FaultException err)
             {
